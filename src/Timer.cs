@@ -1,0 +1,51 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Timer : MonoBehaviour {
+	
+	public Text textTimer;
+	public static int timeScore =0;
+	public static int min =0;
+	public static int sec =0;
+	public static int msec =0;
+	public static bool start;
+			
+	void OnEnable () {
+		// Ticks every 0.01 s, so timeScore counts hundredths; a tick fires at most once per frame,
+		// so low frame rates undercount.
+		InvokeRepeating("time", 0.01f, 0.01f);
+			}
+		
+	private void time () {
+		// Static and shared, so the race start and stop control every Timer instance.
+		if(!start){ return;  }
+
+		timeScore++;
+		DePackage();
+		textTimer.text = ""+ (min<10 ? "0":"" ) + min + ":" + (sec<10 ? "0":"" ) + sec + ":"+ (msec<10 ? "0":"" ) + msec;
+		}
+
+public static	void startTimer (){
+		start = true;
+	}
+
+public	static void stopTimer (){
+		start =false;
+	}
+
+public	static void resetTimer (){
+	start =false;
+	timeScore = 0;
+	min = 0;
+	sec = 0;
+	msec = 0;
+	}
+
+
+private void DePackage () {
+	// 6000 hundredths per minute: 7250 becomes 1 min, 12 s, 50.
+	min=timeScore/(100*60);
+	sec = (timeScore - min*(100*60))/100;
+	msec = timeScore - (min*(100*60) + sec*100);
+		}
+	}
