@@ -702,7 +702,7 @@ public class VehicleManager : MonoBehaviour {
         if (PlayerPrefs.GetInt("LevelOpen") >= SelLevel && sectionCont == 1)
         {
             PlayerPrefs.SetInt("SelLevel", SelLevel);
-            PlayerPrefs.GetInt("SelLap", SelLap);
+            PlayerPrefs.SetInt("SelLap", SelLap);
             lapControl = SelLap;
             // contGarage 1, as opposed to 0 in BackSelector, is the value set when the fade
             // follows a race start.

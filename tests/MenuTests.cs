@@ -1,0 +1,95 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class MenuTests : GameTest
+{
+    [Fact]
+    public void FirstLaunchStoresTheSettingsOnlyOnce()
+    {
+        Load("MainMenu");
+        Assert.Equal(new[] { 1, 1, 1, 1 }, new[] { "Start", "music", "sound", "control" }.Select(PlayerPrefs.GetInt));
+        PlayerPrefs.SetInt("music", 0);
+        Load("MainMenu");
+        Assert.Equal(0, PlayerPrefs.GetInt("music"));
+    }
+
+    [Fact]
+    public void PlayFadesOutIntoTheGarageWhichFadesIn()
+    {
+        Load("MainMenu");
+        Do("wait 1", "click Play", "wait 0.3");
+        Assert.Equal("MainMenu", Application.loadedLevelName);
+        Assert.InRange(Find<fading>().image.color.a, 0.4f, 0.9f);
+        Do("wait 0.3");
+        Assert.Equal("Garage", Application.loadedLevelName);
+        Do("wait 0.2");
+        Assert.InRange(Find<fading>().image.color.a, 0.1f, 0.9f);
+    }
+
+    [Fact]
+    public void ExitQuits()
+    {
+        Load("MainMenu");
+        Do("click Exit");
+        Assert.True(Engine.quit);
+    }
+
+    [Fact]
+    public void OptionsFlipTheStoredSettingsAndTheMusicFollows()
+    {
+        VehicleLevelManager.ctrl = 1; // as after a race, when the menu plays its music
+        Load("MainMenu");
+        AudioSource music = Obj("BackGroundSound").GetComponent<AudioSource>();
+        Do("wait 0.1");
+        Assert.True(music.isPlaying);
+        Do("click Options");
+        Assert.True(Obj("OptionsPanel").activeSelf);
+        Assert.False(Obj("MainPanel").activeSelf);
+        Do("click Music", "click Sound", "click Control", "wait 0.1");
+        Assert.Equal(new[] { 0, 0, 0 }, new[] { "music", "sound", "control" }.Select(PlayerPrefs.GetInt));
+        Assert.False(music.isPlaying);
+        Assert.Equal(0.5f, Obj("MusicOn").GetComponent<Image>().color.r);
+        Assert.Equal(1f, Obj("MusicOff").GetComponent<Image>().color.r);
+        Do("click Music", "wait 0.1");
+        Assert.True(music.isPlaying);
+        Do("click Back");
+        Assert.True(Obj("MainPanel").activeSelf);
+        Assert.False(Obj("OptionsPanel").activeSelf);
+    }
+
+    [Fact]
+    public void MusicStaysOffBeforeTheFirstRace()
+    {
+        Load("MainMenu");
+        Do("click Options", "click Music", "click Music", "wait 0.1");
+        Assert.False(Obj("BackGroundSound").GetComponent<AudioSource>().isPlaying);
+    }
+
+    [Fact]
+    public void LeaderboardShowsTheSelectedLevelsBestTime()
+    {
+        PlayerPrefs.SetInt("SelLevel", 2);
+        PlayerPrefs.SetInt("BestScore2", 4321);
+        Load("MainMenu");
+        Do("wait 0.1");
+        Assert.Contains("  4321", Output(() => Do("click Leaderboard")));
+    }
+
+    [Fact]
+    public void ButtonsHideTheirForegroundOrScaleUpAndBack()
+    {
+        Load("MainMenu");
+        Image foreground = Obj("OptionsForeground").GetComponent<Image>();
+        Do("wait 0.1", "click Options");
+        Assert.Equal(0f, foreground.color.a);
+        Assert.True(Obj("Sound").GetComponent<AudioSource>().isPlaying);
+        Do("click Back");
+        Assert.Equal(1f, foreground.color.a);
+        Do("wait 1", "click Play");
+        Assert.True(Obj("PlayButton").transform.localScale.x > 1f);
+        Do("wait 0.4");
+        Assert.InRange(Obj("PlayButton").transform.localScale.x, 1f, 1.001f);
+    }
+}
