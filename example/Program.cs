@@ -49,8 +49,10 @@ public static class Program
         }
     }
 
+    /// <summary>A tap lasts a frame, so the scene has started before its first click.</summary>
     static void Click(string name)
     {
+        Engine.Frame();
         var button = Scenes.buttons.FirstOrDefault(b => b.name == name && b.holder.activeInHierarchy);
         if (button.click == null) Console.WriteLine("No button " + name + " on screen.");
         else button.click();

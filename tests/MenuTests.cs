@@ -39,7 +39,9 @@ public class MenuTests : GameTest
     [Fact]
     public void OptionsFlipTheStoredSettingsAndTheMusicFollows()
     {
-        VehicleLevelManager.ctrl = 1; // as after a race, when the menu plays its music
+        // As after a race, when the menu plays its music.
+        VehicleLevelManager.ctrl = 1;
+        Pause.musicCont = 1;
         Load("MainMenu");
         AudioSource music = Obj("BackGroundSound").GetComponent<AudioSource>();
         Do("wait 0.1");

@@ -46,9 +46,7 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public float distance;
-        public Vector3 point;
         public Collider collider;
-        public Transform transform => collider.transform;
     }
 
     public static class Physics
@@ -79,7 +77,7 @@ namespace UnityEngine
                     far = MathF.Min(far, MathF.Max(t1, t2));
                 }
                 if (near <= far && (hitInfo.collider == null || near < hitInfo.distance))
-                    hitInfo = new RaycastHit { distance = near, point = origin + dir * near, collider = c };
+                    hitInfo = new RaycastHit { distance = near, collider = c };
             }
             return hitInfo.collider != null;
         }
