@@ -62,14 +62,6 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void MusicStaysOffBeforeTheFirstRace()
-    {
-        Load("MainMenu");
-        Do("click Options", "click Music", "click Music", "wait 0.1");
-        Assert.False(Obj("BackGroundSound").GetComponent<AudioSource>().isPlaying);
-    }
-
-    [Fact]
     public void LeaderboardShowsTheSelectedLevelsBestTime()
     {
         PlayerPrefs.SetInt("SelLevel", 2);

@@ -259,24 +259,26 @@ public class RaceTests : GameTest
     }
 
     [Fact]
-    public void ALapCountsAtTheFinishOnlyAfterCheckpointFive()
+    public void ALapCountsAtTheFinishOnlyAfterCheckpointFiveAndTheArrowShowsTheWrongWay()
     {
         Race(laps: 2);
-        Do("wait 4.2", "axis Vertical 1", "axis Horizontal 0.25", "wait 2");
+        Image wrongWay = Obj("WrongWay").GetComponent<Image>();
+        Transform car = Car(0).transform;
+        car.rotation = car.rotation * Quaternion.Euler(0, 180, 0);
+        Do("wait 0.6");
+        Assert.True(wrongWay.enabled);
+        car.rotation = car.rotation * Quaternion.Euler(0, 180, 0);
+        Do("wait 0.6");
+        Assert.False(wrongWay.enabled);
+        Do("wait 3", "axis Vertical 1", "axis Horizontal 0.25", "wait 2");
         Assert.Equal(0, Scenes.score.lapNum); // the start's crossing
         Assert.Equal("1 / 2 Lap", Shown("LapText"));
         Assert.Same(Scenes.score.textureStart, Scenes.score.StartFinish.mainTexture);
         Do("wait 9");
         Assert.Equal(1, Scenes.score.lapNum);
         Assert.Equal("2/2 Lap", Shown("LapText"));
-        Assert.InRange(Speedometr.fuel, 240f, 272f);
-        Do("wait 8");
-        Assert.Same(Scenes.score.textureFinish, Scenes.score.StartFinish.mainTexture);
-        Assert.False(Obj("WrongWay").GetComponent<Image>().enabled);
-        Do("axis Horizontal 0", "axis Vertical 0", "wait 3");
-        Car(0).transform.rotation = Car(0).transform.rotation * Quaternion.Euler(0, 180, 0);
-        Do("wait 0.6");
-        Assert.True(Obj("WrongWay").GetComponent<Image>().enabled);
+        Assert.InRange(Speedometr.fuel, 260f, 272f); // refilled
+        Assert.Same(Scenes.score.textureFinish, Scenes.score.StartFinish.mainTexture); // the last lap
     }
 
     [Fact]
