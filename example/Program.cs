@@ -88,12 +88,14 @@ public static class Program
         }
         float z = wheel.transform.localEulerAngles.z, angle = z > 180 ? 360 - z : -z;
         Vector3 centre = wheel.transform.position;
-        for (bool down = true; down || angle != degrees; down = false)
+        Vector2 Rim(float a) => new Vector2(centre.x + 100 * MathF.Sin(a * Mathf.Deg2Rad), centre.y + 100 * MathF.Cos(a * Mathf.Deg2Rad));
+        pointer.position = Rim(angle);
+        wheel.OnPointerDown(pointer);
+        while (angle != degrees)
         {
-            angle = down ? angle : Mathf.MoveTowards(angle, degrees.Value, 30f);
-            pointer.position = new Vector2(centre.x + 100 * MathF.Sin(angle * Mathf.Deg2Rad), centre.y + 100 * MathF.Cos(angle * Mathf.Deg2Rad));
-            if (down) wheel.OnPointerDown(pointer);
-            else wheel.OnDrag(pointer);
+            angle = Mathf.MoveTowards(angle, degrees.Value, 30f);
+            pointer.position = Rim(angle);
+            wheel.OnDrag(pointer);
         }
     }
 
