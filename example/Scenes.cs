@@ -49,7 +49,7 @@ public static class Scenes
         off.ForeGraund = Ui("OptionsForeground", options.transform).GetComponent<Image>();
         off.sound = click;
         OptionsMenu optionsMenu = Options(menu, main, click);
-        Button("Options", options, () => { off.ForeGraundOff(); optionsMenu.ActivOptions(); });
+        Button("Options", options, () => { off.ForeGraundOff(); Engine.Frame(); off.ForeGraundOn(); optionsMenu.ActivOptions(); });
 
         GameObject board = Ui("LeaderboardButton", main.transform, 0, -100);
         var leaderBoard = board.AddComponent<LeaderBoardGooglePlay>();
@@ -247,7 +247,7 @@ public static class Scenes
         view2.transform.rotation = Quaternion.Euler(90, 0, 0);
         camera.cameraSwitchView = new[] { view1.transform, view2.transform };
         // A bridge over the track, on the camera's line-of-sight layer.
-        GameObject bridge = Place("Bridge", null, 270, 0, 7);
+        GameObject bridge = Make("Bridge", null, 0, 7, -Radius);
         bridge.layer = WallLayer;
         bridge.AddComponent<BoxCollider>().size = new Vector3(4, 2, 16);
 

@@ -13,6 +13,8 @@ public class Timer : MonoBehaviour {
 	void OnEnable () {
 		// Ticks every 0.01 s, so timeScore counts hundredths; a tick fires at most once per frame,
 		// so low frame rates undercount.
+		// The HUD is enabled again after each pause, so the old repeat goes first.
+		CancelInvoke("time");
 		InvokeRepeating("time", 0.01f, 0.01f);
 			}
 		

@@ -1,8 +1,8 @@
 // Stand-in for the Play Games sign-in and leaderboard service, not the service itself: it signs its
-// local user in when activated, keeps the reported scores in memory and writes a board to the log.
+// local user in when activated, keeps the player's best score of each board in memory and writes a board
+// to the log.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 
@@ -11,7 +11,7 @@ namespace GooglePlayGames
     public class PlayGamesPlatform : ISocialPlatform, ILocalUser
     {
         static PlayGamesPlatform instance;
-        readonly Dictionary<string, List<long>> boards = new Dictionary<string, List<long>>();
+        readonly Dictionary<string, long> boards = new Dictionary<string, long>();
         bool signedIn;
 
         public ILocalUser localUser => this;
@@ -28,20 +28,16 @@ namespace GooglePlayGames
 
         public void ReportScore(long score, string board, Action<bool> callback)
         {
-            if (signedIn)
-            {
-                if (!boards.ContainsKey(board)) boards[board] = new List<long>();
-                boards[board].Add(score);
-            }
+            // One entry a player on each board, that player's best: the lowest, as the boards hold times.
+            if (signedIn && (!boards.TryGetValue(board, out long best) || score < best)) boards[board] = score;
             callback(signedIn);
         }
 
-        /// <summary>Writes the board's scores, lowest first: the game reports times.</summary>
+        /// <summary>Writes the board's entries: the local player's is the only one.</summary>
         public void ShowLeaderboardUI(string board)
         {
             Debug.Log("Leaderboard " + board + ":");
-            foreach (long score in boards.GetValueOrDefault(board, new List<long>()).OrderBy(s => s))
-                Debug.Log("  " + score);
+            if (boards.TryGetValue(board, out long best)) Debug.Log("  " + best);
         }
     }
 }
