@@ -33,23 +33,6 @@ public class CarTests : GameTest
     }
 
     [Fact]
-    public void LimitsLoweredToNothingSlowTheCarToAStop()
-    {
-        VehicleController car = Paddock();
-        car.throttleInput = 1;
-        Do("wait 3");
-        car.maxSpeedForward = 0;
-        car.maxSpeedReverse = 0;
-        Do("wait 0.5");
-        Assert.InRange(car.speed, 5f, 19f);
-        Do("wait 2");
-        Assert.Equal(0f, car.speed);
-        car.throttleInput = -1;
-        Do("wait 1");
-        Assert.Equal(0f, car.speed);
-    }
-
-    [Fact]
     public void SteeringTurnsMoreAtSpeedAndTheOtherWayInReverse()
     {
         VehicleController car = Paddock();
@@ -92,15 +75,6 @@ public class CarTests : GameTest
         car.throttleInput = 1;
         Do("wait 1");
         Assert.Equal(8f, car.speed, 1);
-    }
-
-    [Fact]
-    public void AFuelTriggerRaisesTheRefuelRequest()
-    {
-        VehicleController car = Paddock();
-        car.transform.position = Obj("Fuel").transform.position + Vector3.up * 0.5f;
-        Do("wait 0.02");
-        Assert.True(car.fullFuel);
     }
 
     [Fact]

@@ -75,15 +75,28 @@ public class MenuTests : GameTest
     public void ButtonsHideTheirForegroundOrScaleUpAndBack()
     {
         Load("MainMenu");
-        Image foreground = Obj("OptionsForeground").GetComponent<Image>();
+        var pressed = Obj("OptionsButton").AddComponent<Watch>();
         Do("wait 0.1", "click Options");
-        Assert.Equal(0f, foreground.color.a);
-        Assert.True(Obj("Sound").GetComponent<AudioSource>().isPlaying);
-        Do("click Back");
-        Assert.Equal(1f, foreground.color.a);
-        Do("wait 1", "click Play");
+        // Seen in the frame between the press and the release.
+        Assert.Equal(0f, pressed.alpha);
+        Assert.True(pressed.clicked);
+        Assert.Equal(1f, pressed.GetComponent<ButtonOff>().ForeGraund.color.a);
+        Do("click Back", "wait 1", "click Play");
         Assert.True(Obj("PlayButton").transform.localScale.x > 1f);
         Do("wait 0.4");
         Assert.InRange(Obj("PlayButton").transform.localScale.x, 1f, 1.001f);
+    }
+
+    /// <summary>What the pressed button shows in a frame: its foreground's alpha and whether it clicked.</summary>
+    class Watch : MonoBehaviour
+    {
+        public float alpha = 1;
+        public bool clicked;
+
+        void Update()
+        {
+            alpha = GetComponent<ButtonOff>().ForeGraund.color.a;
+            clicked = GetComponent<ButtonOff>().sound.isPlaying;
+        }
     }
 }

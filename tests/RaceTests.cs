@@ -27,8 +27,9 @@ public class RaceTests : GameTest
         Assert.Equal(new[] { false, true, false, false }, new[] { 1, 2, 3, 4 }.Select(Lamp));
         Do("wait 2.9");
         Assert.False(Timer.start);
-        Do("wait 0.1");
-        Assert.True(Timer.start);
+        while (!Timer.start) Engine.Frame();
+        // The start's own frame, before any Update can start the music.
+        Assert.True(Music.isPlaying);
         Assert.Equal(1, VehicleLevelManager.ctrl);
         Assert.DoesNotContain(true, new[] { 1, 2, 3, 4 }.Select(Lamp));
         Assert.True(Car(2).GetComponent<PlayerInputController>().startRace);
@@ -36,7 +37,6 @@ public class RaceTests : GameTest
         Assert.All(new[] { 0, 1, 3, 4, 5, 6 }, i => Assert.True(Car(i).GetComponent<AIinputController>().startRace));
         Assert.Same(Car(2).transform, Find<MotorCamera>().target);
         Assert.Same(Car(2), Find<Speedometr>().CarControl);
-        Assert.True(Music.isPlaying);
     }
 
     [Fact]
@@ -95,6 +95,8 @@ public class RaceTests : GameTest
         Do("click BrakeOff", "click accelBack", "wait 0.02");
         Assert.Equal(0f, car.handbrakeInput);
         Assert.Equal(1f, car.brakeInput);
+        Do("wait 2");
+        Assert.Equal(-1f, car.throttleInput);
         Do("click accelOff", "wait 0.02");
         Assert.Equal(0f, car.throttleInput);
 
@@ -347,7 +349,7 @@ public class RaceTests : GameTest
         Assert.False(Music.isPlaying);
         Assert.True(Obj("PauseMenu").activeSelf);
         Do("click PauseOff", "wait 0.5");
-        Assert.True(Timer.timeScore > time);
+        Assert.InRange(Timer.timeScore - time, 48, 52);
         Assert.True(Music.isPlaying);
     }
 
