@@ -25,7 +25,7 @@ public class EngineAudio : MonoBehaviour
         } else
         {
             audioOn = false;
-            if (audioSource.isPlaying)
+            if (audioSource != null && audioSource.isPlaying)
             {
                 audioSource.Stop();
             }
@@ -42,7 +42,7 @@ public class EngineAudio : MonoBehaviour
             audioSource.pitch = pitch;
             audioSource.volume = Mathf.MoveTowards(audioSource.volume, 1, Time.deltaTime * 10);
         }
-        if (PlayerPrefs.GetInt("sound") == 1)
+        if (audioSource != null && PlayerPrefs.GetInt("sound") == 1)
         {
             audioOn = true;
             if (!audioSource.isPlaying)
@@ -53,7 +53,7 @@ public class EngineAudio : MonoBehaviour
             {
                 audioSource.Stop();
             }
-        } else
+        } else if (audioSource != null)
         {
             audioOn = false;
             if (audioSource.isPlaying)

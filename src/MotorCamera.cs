@@ -22,7 +22,7 @@ public class MotorCamera : MonoBehaviour
 	void Start(){}
 	
 	
-	void FixedUpdate()
+	void Update()
 	{
         if (Input.GetKeyDown(KeyCode.C))
         {

@@ -7,9 +7,9 @@ public class NextLevel : MonoBehaviour {
 	public void NextLevelNum () {
 		int levelNum=PlayerPrefs.GetInt("SelLevel");
 		int levelOp = PlayerPrefs.GetInt("LevelOpen");
-		// Levels 0 and 1 advance and unlock one more; after level 2 play wraps to level 0 with all
-		// three open.
-		if(levelNum<2){levelOp++; levelNum++;PlayerPrefs.SetInt("LevelOpen",levelOp);PlayerPrefs.SetInt("SelLevel",levelNum);}
+		// Levels 0 and 1 advance and unlock the next one; after level 2 play wraps to level 0 with
+		// all three open.
+		if(levelNum<2){levelNum++; if(levelOp<levelNum){levelOp=levelNum;}PlayerPrefs.SetInt("LevelOpen",levelOp);PlayerPrefs.SetInt("SelLevel",levelNum);}
 		else if(levelNum>=2){levelNum =0;levelOp=2;PlayerPrefs.SetInt("LevelOpen",levelOp);PlayerPrefs.SetInt("SelLevel",levelNum);}
 		// The timer is reset before the new scene loads because its static state outlives scenes.
 		switch (levelNum) {

@@ -9,20 +9,25 @@ public class Timer : MonoBehaviour {
 	public static int sec =0;
 	public static int msec =0;
 	public static bool start;
+	float lastTick, hundredths;
 			
 	void OnEnable () {
-		// Ticks every 0.01 s, so timeScore counts hundredths; a tick fires at most once per frame,
-		// so low frame rates undercount.
+		// Ticks every 0.01 s, but at most once per frame, so each tick counts the hundredths that
+		// have passed since the last one.
 		// The HUD is enabled again after each pause, so the old repeat goes first.
 		CancelInvoke("time");
+		lastTick = Time.time;
 		InvokeRepeating("time", 0.01f, 0.01f);
 			}
 		
 	private void time () {
+		hundredths += (Time.time - lastTick) * 100;
+		lastTick = Time.time;
 		// Static and shared, so the race start and stop control every Timer instance.
-		if(!start){ return;  }
+		if(!start){ hundredths = 0; return;  }
 
-		timeScore++;
+		timeScore += Mathf.RoundToInt(hundredths);
+		hundredths -= Mathf.RoundToInt(hundredths);
 		DePackage();
 		textTimer.text = ""+ (min<10 ? "0":"" ) + min + ":" + (sec<10 ? "0":"" ) + sec + ":"+ (msec<10 ? "0":"" ) + msec;
 		}

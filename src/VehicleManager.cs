@@ -678,8 +678,8 @@ public class VehicleManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Returns to the car page without saving anything. SelLevel and SelLap keep their values for
-    /// the next visit to the track page.
+    /// Returns to the car page without saving anything. SelLevel keeps its value for the next visit
+    /// to the track page; the lap choice starts again at one lap there.
     /// </summary>
     public void SelectorBack()
     {
@@ -721,7 +721,8 @@ public class VehicleManager : MonoBehaviour {
 
             selCarObj.SetActive(false);
 
-            // Lap1 is shown when the track page opens, whatever value SelLap holds.
+            // The track page opens on one lap, shown by Lap1.
+            SelLap = 0;
             Lap1.enabled = true;
             Lap2.enabled = false;
             Lap3.enabled = false;

@@ -23,6 +23,7 @@ public abstract class GameTest
     {
         PlayerPrefs.DeleteAll();
         Time.timeScale = 1f;
+        Engine.frameTime = 0.01f;
         Engine.quit = false;
         foreach (string axis in new[] { "Horizontal", "Vertical", "Jump" }) Input.SetAxis(axis, 0);
         Input.acceleration = Vector3.zero;

@@ -62,6 +62,10 @@ public class GarageTests : GameTest
             Do("click LapState");
             Assert.Equal(Enumerable.Range(1, 5).Select(n => n == laps), Enumerable.Range(1, 5).Select(n => Shown(n + " Lap")));
         }
+        // Back from the car page, the track page starts again on the one lap it shows.
+        Do("click LapState", "click SelectorBack", "click StartGame", "click StartGame");
+        Assert.True(Shown("1 Lap"));
+        Assert.Equal(0, PlayerPrefs.GetInt("SelLap"));
     }
 
     [Fact]

@@ -258,6 +258,10 @@ public class RaceTests : GameTest
         Timer.timeScore = 7249;
         Do("wait 0.01");
         Assert.Equal("01:12:50", Shown("Timer"));
+        // At 60 frames a second, a tick at most each frame, a second still counts 100 hundredths.
+        Engine.frameTime = 1 / 60f;
+        Do("wait 1");
+        Assert.InRange(Timer.timeScore, 7349, 7351);
     }
 
     [Fact]

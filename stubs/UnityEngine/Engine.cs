@@ -10,13 +10,14 @@ using System.Runtime.ExceptionServices;
 namespace UnityEngine
 {
     /// <summary>
-    /// The host's handle on the stand-in: 100 frames a second. A frame runs the pending Starts, then
-    /// (unless paused) the FixedUpdates and the physics step, the Updates, (unless paused) the due
-    /// invokes, and last a scene load asked for during the frame.
+    /// The host's handle on the stand-in: 100 frames a second unless the host sets frameTime. A
+    /// frame runs the pending Starts, then (unless paused) the FixedUpdates and the physics step,
+    /// the Updates, (unless paused) the due invokes, and last a scene load asked for during the
+    /// frame.
     /// </summary>
     public static class Engine
     {
-        public const float frameTime = 0.01f;
+        public static float frameTime = 0.01f;
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Component> components = new List<Component>();
         static readonly List<Invocation> invokes = new List<Invocation>();
@@ -151,6 +152,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; }
+        public static float time => (float)Engine.time;
         public static float timeScale = 1f;
     }
 

@@ -137,6 +137,7 @@ namespace UnityEngine
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
         public static float Clamp01(float value) => Clamp(value, 0f, 1f);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
+        public static int RoundToInt(float f) => (int)MathF.Round(f);
 
         /// <summary>1 for zero and above, -1 below.</summary>
         public static float Sign(float f) => f >= 0f ? 1f : -1f;
