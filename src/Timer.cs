@@ -26,8 +26,9 @@ public class Timer : MonoBehaviour {
 		// Static and shared, so the race start and stop control every Timer instance.
 		if(!start){ hundredths = 0; return;  }
 
-		timeScore += Mathf.RoundToInt(hundredths);
-		hundredths -= Mathf.RoundToInt(hundredths);
+		int passed = Mathf.RoundToInt(hundredths);
+		timeScore += passed;
+		hundredths -= passed;
 		DePackage();
 		textTimer.text = ""+ (min<10 ? "0":"" ) + min + ":" + (sec<10 ? "0":"" ) + sec + ":"+ (msec<10 ? "0":"" ) + msec;
 		}
