@@ -11,8 +11,8 @@ public class EngineAudio : MonoBehaviour
 
     void Start()
     {
-        controller = GetComponent(typeof(VehicleController)) as VehicleController;
-        audioSource = GetComponent(typeof(AudioSource)) as AudioSource;
+        controller = GetComponent<VehicleController>();
+        audioSource = GetComponent<AudioSource>();
 
         if (audioSource == null)
         {

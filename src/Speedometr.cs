@@ -12,7 +12,7 @@ public class Speedometr : MonoBehaviour {
 	// Use this for initialization
 	void OnEnable () {
 		fuelOff.SetActive(false);
-		audio = (AudioSource)GetComponent(typeof(AudioSource));
+		audio = GetComponent<AudioSource>();
 		fuel = 272;
 		}
 	
