@@ -312,7 +312,7 @@ public class AIinputController : MonoBehaviour {
         }
             // The sum of six weights can go beyond ±1. It is only clamped after being added to the
             // agent steer.
-            newInputSteer = (raycasting ? (((((accuracy) + (left) + (left3) + (right) + (left2) + (right2)))) * 1) : 0);
+            newInputSteer = raycasting ? accuracy + left + left3 + right + left2 + right2 : 0;
        
 	}
     /// <summary>

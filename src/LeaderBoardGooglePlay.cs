@@ -7,7 +7,7 @@ public class LeaderBoardGooglePlay : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		GooglePlayGames.PlayGamesPlatform.Activate();
+		PlayGamesPlatform.Activate();
 	}
 
 public void LeaderShow(){
@@ -18,7 +18,7 @@ public void LeaderShow(){
 			// signed in.
 			Social.ReportScore(BestScore, leaderBoardID, (bool success) => {
 				if(success){
-					(Social.Active as GooglePlayGames.PlayGamesPlatform).ShowLeaderboardUI(leaderBoardID);
+					(Social.Active as PlayGamesPlatform).ShowLeaderboardUI(leaderBoardID);
 				}
 			});
 		}

@@ -73,8 +73,7 @@ public class PlayerInputController : MonoBehaviour {
             } else
             if (!Steerwheel.activeSelf)
             {
-                float steerMobile = Input.acceleration.x;
-                CarControl.steerInput = steerMobile;
+                CarControl.steerInput = Input.acceleration.x;
           
             } else
             {

@@ -41,9 +41,8 @@ public class ScoreManeger : MonoBehaviour {
 		// Laps to finish equal lapControl plus one.
 		lapLimit =VehicleManager.lapControl + 1;
 		lapMax=lapLimit;
-		pointRank = new PointRank [transform.childCount];
-		// The array above is replaced at once; pointRank holds the children's PointRank scripts in
-		// hierarchy order, which must follow the track.
+		// pointRank holds the children's PointRank scripts in hierarchy order, which must follow
+		// the track.
 		pointRank = GetComponentsInChildren <PointRank>();
 		lapNum =0;
 		lapText.text = lapNum + 1 +" / "+ lapMax +" Lap" ;

@@ -38,7 +38,7 @@ public class Speedometr : MonoBehaviour {
 			Timer.stopTimer();
 			}
 
-		ArowSpeed.localEulerAngles = (Vector3.back * (Mathf.Abs(CarControl.speed * 3.14f) * 1));
+		ArowSpeed.localEulerAngles = Vector3.back * Mathf.Abs(CarControl.speed * 3.14f);
 		// The fuel value drives the needle angle directly, 272 degrees when full.
 		ArowFuel.localEulerAngles = Vector3.back * fuel;
 		ArowRPM.localEulerAngles = Vector3.back * (CarControl.RPM/20);

@@ -30,7 +30,7 @@ public class VehicleLevelManager : MonoBehaviour {
 	{
 		ctrl = 0;
 		sound = transform.GetComponent<AudioSource>();
-		sound.clip = this.SoundCount;
+		sound.clip = SoundCount;
 		for (int i=0; i<trafficLight.Length; i++) 
 		{
 			if (i!= 0)
@@ -90,7 +90,7 @@ public class VehicleLevelManager : MonoBehaviour {
 		}
 		else
 		{
-			sound.clip = this.SoundStart;
+			sound.clip = SoundStart;
 			if(PlayerPrefs.GetInt("sound") == 1)
 			{
 				sound.Play();

@@ -123,18 +123,15 @@ public class VehicleManager : MonoBehaviour {
         SelLap = PlayerPrefs.GetInt("SelLap");
         SelectCar = PlayerPrefs.GetInt("SelectCar");
 
-        Vector3 posi = Vector3.zero;
-        posi = selLevel.localPosition;
+        Vector3 posi = selLevel.localPosition;
         posi.x = LevelImagePosition[SelLevel];
         selLevel.localPosition = posi;
 
-        Vector3 posi2 = Vector3.zero;
-        posi2 = selLap.localPosition;
+        Vector3 posi2 = selLap.localPosition;
         posi2.x = LapImagePosition[SelLap];
         selLap.localPosition = posi2;
 
-        Vector3 posi3 = Vector3.zero;
-        posi3 = selCar.localPosition;
+        Vector3 posi3 = selCar.localPosition;
         posi3.x = CarImagePosition[SelectCar];
         selCar.localPosition = posi3;
 
@@ -232,8 +229,7 @@ public class VehicleManager : MonoBehaviour {
             camera.transform.position = startPos;
             camera.transform.rotation = startRot;
 
-            Vector3 posi = Vector3.zero;
-            posi = selLevel.localPosition;
+            Vector3 posi = selLevel.localPosition;
             // Easing by deltaTime*4 moves the strip a fraction of the remaining gap each frame. At
             // 60 fps that is about 4/60, roughly 7%, so it slows as it nears the target and never
             // overshoots while the fraction stays below 1.
@@ -304,16 +300,14 @@ public class VehicleManager : MonoBehaviour {
 
         if (sectionCont == 2)
         {
-            Vector3 posi = Vector3.zero;
-            posi = selLap.localPosition;
+            Vector3 posi = selLap.localPosition;
             posi.x = Mathf.Lerp(posi.x, LapImagePosition[SelLap], Time.deltaTime * 4f);
             selLap.localPosition = posi;
         }
 
         if (sectionCont == 3)
         {
-            Vector3 posi = Vector3.zero;
-            posi = selCar.localPosition;
+            Vector3 posi = selCar.localPosition;
             posi.x = Mathf.Lerp(posi.x, CarImagePosition[SelectCar], Time.deltaTime * 4f);
             selCar.localPosition = posi;
 

@@ -116,7 +116,6 @@ namespace UnityEngine
         public Vector3 localScale = Vector3.one;
 
         public Transform parent => parentTransform;
-        public int childCount => children.Count;
 
         public void SetParent(Transform newParent, bool worldPositionStays = true)
         {
