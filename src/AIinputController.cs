@@ -182,22 +182,22 @@ public class AIinputController : MonoBehaviour {
     /// </summary>
     void FixedRaycasts()
     {
-        bool hitC = false;
-        bool hitCC = false;
-        bool hitL = false;
-        bool hitR = false;
-        bool hitOuterL = false;
-        bool hitOuterR = false;
+        bool hitRightTight = false;
+        bool hitRightWide = false;
+        bool hitLeftTight = false;
+        bool hitRightSide = false;
+        bool hitLeftWide = false;
+        bool hitLeftSide = false;
         bool hitDecelerate = false;
         Vector3 fwd = mtransform.TransformDirection (Vector3.forward);
         RaycastHit info;
-        float accuracy = 0;
+        float rightWide = 0;
     
-        float left = 0;
-        float left2 = 0;
-        float right = 0;
-        float right2 = 0;
-        float left3 = 0;
+        float leftWide = 0;
+        float leftSide = 0;
+        float rightTight = 0;
+        float rightSide = 0;
+        float leftTight = 0;
 
 
         Debug.DrawRay(mtransform.position, Quaternion.AngleAxis(25, mtransform.up) * fwd * wideRayDistance, Color.white); //Right
@@ -212,49 +212,49 @@ public class AIinputController : MonoBehaviour {
         {
             Debug.DrawRay(mtransform.position, Quaternion.AngleAxis(25, mtransform.up) * fwd * wideRayDistance, Color.red);
             // For example, a hit at 5 of 20 gives Lerp(-1, 0, 0.25) = -0.75.
-            accuracy = Mathf.Lerp(-1.0f, 0.0f, info.distance / wideRayDistance);
-            hitCC = true;
+            rightWide = Mathf.Lerp(-1.0f, 0.0f, info.distance / wideRayDistance);
+            hitRightWide = true;
         }
         else
         {
-            accuracy = 0;
-            hitCC = false;
+            rightWide = 0;
+            hitRightWide = false;
         }
    
         if (Physics.Raycast(mtransform.position, Quaternion.AngleAxis(-25, mtransform.up) * fwd, out info, wideRayDistance, raycastLayers))
         {
             Debug.DrawRay(mtransform.position, Quaternion.AngleAxis(-25, mtransform.up) * fwd * wideRayDistance, Color.red);
-            left = Mathf.Lerp(1.0f, 0.0f, info.distance / wideRayDistance);
-            hitOuterL = true;
+            leftWide = Mathf.Lerp(1.0f, 0.0f, info.distance / wideRayDistance);
+            hitLeftWide = true;
         }
         else
         {
-            left = 0;
-            hitOuterL = false;
+            leftWide = 0;
+            hitLeftWide = false;
         }
 
         if (Physics.Raycast(mtransform.position, Quaternion.AngleAxis(7, mtransform.up) * fwd, out info, tightRayDistance, raycastLayers))
         {
             Debug.DrawRay(mtransform.position, Quaternion.AngleAxis(7, mtransform.up) * fwd * tightRayDistance, Color.red);
-            right = Mathf.Lerp(-1.0f, 0.0f, info.distance / tightRayDistance);
-            hitC = true;
+            rightTight = Mathf.Lerp(-1.0f, 0.0f, info.distance / tightRayDistance);
+            hitRightTight = true;
         }
         else
         {
-            right = 0;
-            hitC = false;
+            rightTight = 0;
+            hitRightTight = false;
         }
    
         if (Physics.Raycast(mtransform.position, Quaternion.AngleAxis(-7, mtransform.up) * fwd, out info, tightRayDistance, raycastLayers))
         {
             Debug.DrawRay(mtransform.position, Quaternion.AngleAxis(-7, mtransform.up) * fwd * tightRayDistance, Color.red);
-            left3 = Mathf.Lerp(1.0f, 0.0f, info.distance / tightRayDistance);
-            hitL = true;
+            leftTight = Mathf.Lerp(1.0f, 0.0f, info.distance / tightRayDistance);
+            hitLeftTight = true;
         }
         else
         {
-            left3 = 0;
-            hitL = false;
+            leftTight = 0;
+            hitLeftTight = false;
         }
 
 
@@ -262,25 +262,25 @@ public class AIinputController : MonoBehaviour {
         if (Physics.Raycast (mtransform.position, Quaternion.AngleAxis (90, mtransform.up) * fwd, out info, sideRayDistance, raycastLayers)) {
 			Debug.DrawRay (mtransform.position, Quaternion.AngleAxis (90, mtransform.up) * fwd * sideRayDistance, Color.red);
 			// Side rays weigh at most 0.5, half as much as the angled forward rays.
-			right2 = Mathf.Lerp (-0.5f, 0.0f, info.distance / sideRayDistance);
-            hitR = true;
+			rightSide = Mathf.Lerp (-0.5f, 0.0f, info.distance / sideRayDistance);
+            hitRightSide = true;
         }
         else
         {
-            right2 = 0;
-            hitR = false;
+            rightSide = 0;
+            hitRightSide = false;
         }
 
         if (Physics.Raycast(mtransform.position, Quaternion.AngleAxis(-90, mtransform.up) * fwd, out info, sideRayDistance, raycastLayers))
         {
             Debug.DrawRay(mtransform.position, Quaternion.AngleAxis(-90, mtransform.up) * fwd * sideRayDistance, Color.red);
-            left2 = Mathf.Lerp(0.5f, 0.0f, info.distance / sideRayDistance);
-            hitOuterR = true;
+            leftSide = Mathf.Lerp(0.5f, 0.0f, info.distance / sideRayDistance);
+            hitLeftSide = true;
         }
         else
         {
-            left2 = 0;
-            hitOuterR = false;
+            leftSide = 0;
+            hitLeftSide = false;
         }
 
 
@@ -298,12 +298,12 @@ public class AIinputController : MonoBehaviour {
             longRayBraking = 0;
             // Reversing is cleared only when the straight ray and all four angled rays are clear.
             // The side rays do not count here.
-            if (!hitCC && !hitOuterL && !hitC && !hitL)
+            if (!hitRightWide && !hitLeftWide && !hitRightTight && !hitLeftTight)
             {
                 reversing = false;
             }
         }
-        if (hitCC || hitOuterL || hitC || hitL || hitR || hitOuterR || hitDecelerate)
+        if (hitRightWide || hitLeftWide || hitRightTight || hitLeftTight || hitRightSide || hitLeftSide || hitDecelerate)
         {
             raycasting = true;
         } else
@@ -312,7 +312,7 @@ public class AIinputController : MonoBehaviour {
         }
             // The sum of six weights can go beyond ±1. It is only clamped after being added to the
             // agent steer.
-            newInputSteer = raycasting ? accuracy + left + left3 + right + left2 + right2 : 0;
+            newInputSteer = raycasting ? rightWide + leftWide + leftTight + rightTight + leftSide + rightSide : 0;
        
 	}
     /// <summary>
@@ -321,7 +321,7 @@ public class AIinputController : MonoBehaviour {
     /// </summary>
     void Resetting()
     {
-        Vector3 newRot = new Vector3(mtransform.localEulerAngles.x, mtransform.localEulerAngles.y, mtransform.localEulerAngles.z);
+        Vector3 rot = mtransform.localEulerAngles;
 
         if (!reversing && Speed < 2)
         {
@@ -333,7 +333,7 @@ public class AIinputController : MonoBehaviour {
 
         // localEulerAngles.z runs from 0 to 360, so a value between 60 and 300 means the car has
         // rolled past 60° either way. The roll is reset only at 5 km/h or less.
-        if (newRot.z < 300 && newRot.z > 60 && Speed <= 5)
+        if (rot.z < 300 && rot.z > 60 && Speed <= 5)
         {
             mtransform.localEulerAngles = new Vector3(mtransform.localEulerAngles.x, mtransform.localEulerAngles.y, 0);
         }

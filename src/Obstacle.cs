@@ -7,7 +7,7 @@ public class Obstacle : MonoBehaviour {
 	private Rigidbody rigid;
 	private Rigidbody rigidCar;
 	private Vector3 velo;
-	private bool coll2;
+	private bool knocked;
 	private bool audioOn;
 	// Use this for initialization
 	void Start () {
@@ -46,11 +46,11 @@ public class Obstacle : MonoBehaviour {
 	}
 
 	void collUpdate(){
-		if (!coll2) {
+		if (!knocked) {
 			return;
 		}
 		// Once the knocked obstacle has fallen below deActivePos it stops polling and disables
-		// itself; coll2 keeps this check from running before any hit.
+		// itself; knocked keeps this check from running before any hit.
 		if (rigid.transform.localPosition.y < deActivePos) {
 			CancelInvoke ("collUpdate");
 			gameObject.SetActive (false);
@@ -62,7 +62,7 @@ public class Obstacle : MonoBehaviour {
 			// The check starts 1 second after the hit and repeats every second until the obstacle
 			// drops out.
 			InvokeRepeating ("collUpdate", 1, 1);
-			coll2 = true;
+			knocked = true;
 			velo = coll.transform.GetComponent <Rigidbody>().velocity;
 			// The body stays kinematic until hit, so cars can't nudge it earlier; here it is made
 			// dynamic so the force applies.
